@@ -140,9 +140,16 @@ namespace Mars.inPhoto.ImageProcessing
       // The filters run before the dialog, so the user starts from the automatically positioned
       // result.
       var pipeline = new Pipeline(parameters);
+      pipeline.AddFilter(new ImageCorrectionFilter());
       pipeline.AddFilter(new SizeProportionsFilter());
       pipeline.AddFilter(new PositionFilter());
       pipeline.Run();
+
+      if (Result.Outcome != ImageProcessingOutcome.FaceNotFound &&
+          !new Rectangle(Point.Empty, OriginalImage.Size).Contains(parameters.SourceFrame))
+      {
+        Result.Outcome = ImageProcessingOutcome.FrameNotFit;
+      }
 
       if (ShouldShowForm())
       {

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Mars.Common.Core;
 
 namespace Mars.inPhoto.ImageProcessing.Processing
 {

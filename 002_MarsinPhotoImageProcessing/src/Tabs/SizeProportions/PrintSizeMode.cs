@@ -63,6 +63,14 @@ namespace Mars.inPhoto.ImageProcessing.Tabs.SizeProportions
 			return imageSizeControl;
 		}
 
+		public override void Activated(bool suppressRefresh)
+		{
+			// Coming back from another mode, whose Deactivating left no DPI, print size takes the
+			// resolution its control shows.
+			if (parameters.DPI == 0) parameters.DPI = ((PrintImageSizeControl)Control).Resolution;
+			base.Activated(suppressRefresh);
+		}
+
 		public override void Deactivating()
 		{
 			base.Deactivating();
