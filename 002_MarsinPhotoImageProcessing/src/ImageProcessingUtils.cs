@@ -165,7 +165,10 @@ namespace Mars.inPhoto.ImageProcessing
             PointF offset = new PointF(image.Width / 2f, image.Height / 2f);
 
             Bitmap b = new Bitmap(image.Width, image.Height);
-            b.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            // libgdiplus gives bitmaps made in memory, and photos stored without one, a resolution
+            // of 0, which SetResolution refuses; the new bitmap has that 0 already.
+            if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+                b.SetResolution(image.HorizontalResolution, image.VerticalResolution);
             Graphics g = Graphics.FromImage(b);
 
             //The rotation will occurs at a point whose coordinates which are passed as argument.

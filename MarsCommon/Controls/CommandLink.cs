@@ -1,10 +1,10 @@
-using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Mars.Common.Controls
 {
     /// <summary>
-    /// A button showing a header line and, below it, a description.
+    /// A button showing a header line and, below it, a description in a smaller font.
     /// </summary>
     public class CommandLink : Button
     {
@@ -17,7 +17,7 @@ namespace Mars.Common.Controls
             set
             {
                 headerText = value;
-                UpdateText();
+                Invalidate();
             }
         }
 
@@ -27,13 +27,24 @@ namespace Mars.Common.Controls
             set
             {
                 descriptionText = value;
-                UpdateText();
+                Invalidate();
             }
         }
 
-        private void UpdateText()
+        protected override void OnPaint(PaintEventArgs e)
         {
-            Text = string.IsNullOrEmpty(descriptionText) ? headerText : headerText + Environment.NewLine + descriptionText;
+            base.OnPaint(e);
+            var bounds = new Rectangle(8, 4, Width - 12, Height - 8);
+            var flags = TextFormatFlags.Left | TextFormatFlags.EndEllipsis;
+            if (string.IsNullOrEmpty(descriptionText))
+            {
+                TextRenderer.DrawText(e.Graphics, headerText, Font, bounds, ForeColor, flags | TextFormatFlags.VerticalCenter);
+                return;
+            }
+            TextRenderer.DrawText(e.Graphics, headerText, Font, bounds, ForeColor, flags);
+            using var descriptionFont = new Font(Font.FontFamily, Font.Size * 0.75f);
+            bounds.Y += Font.Height;
+            TextRenderer.DrawText(e.Graphics, descriptionText, descriptionFont, bounds, ForeColor, flags | TextFormatFlags.WordBreak);
         }
     }
 }

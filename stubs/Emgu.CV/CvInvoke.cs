@@ -18,7 +18,7 @@ namespace Emgu.CV
         /// </summary>
         public HaarCascade(string fileName)
         {
-            GdiPlusFirst.Load();
+            NativeLibraries.Prepare();
             classifier = new CascadeClassifier(fileName);
         }
 
@@ -37,7 +37,7 @@ namespace Emgu.CV
     {
         public ConvolutionKernelF(float[,] kernel, System.Drawing.Point center)
         {
-            GdiPlusFirst.Load();
+            NativeLibraries.Prepare();
             Ptr = Mat.FromPixelData(kernel.GetLength(0), kernel.GetLength(1), MatType.CV_32FC1, kernel);
             Center = center;
         }
@@ -54,7 +54,7 @@ namespace Emgu.CV
         /// </summary>
         public Matrix(TDepth[] data)
         {
-            GdiPlusFirst.Load();
+            NativeLibraries.Prepare();
             Ptr = Mat.FromPixelData(1, data.Length, MatType.CV_8UC1, data);
         }
 

@@ -303,11 +303,11 @@ class FacePositionTab : ImageProcessingTabBase
 
     private void InitializeGuidelines()
     {
-        // Scale
-        var rect = DrawingUtils.Scale(parameters.HeadRectangle, parameters.ImageZoom);
+        // Source pixels, as ImageControl maps the frame onto itself: not scaled by the zoom.
+        var rect = parameters.HeadRectangle;
         
         // Adjust value by offset left and top picture cells.
-        var pt = DrawingUtils.Scale(new Point(-parameters.SourceFrame.X, -parameters.SourceFrame.Y), parameters.ImageZoom);
+        var pt = new Point(-parameters.SourceFrame.X, -parameters.SourceFrame.Y);
         // HeadRectangle is in source image coordinates, so it is shifted by the frame origin into
         // frame-relative display coordinates.
         rect.Offset(pt);
