@@ -287,6 +287,9 @@ class FacePositionTab : ImageProcessingTabBase
             // adds further event subscriptions.
             ConfigureTrackers();
             InitializeGuidelines();
+            // ImageControl maps the source frame onto itself, while the guidelines and moves are in
+            // result pixels: the frame times the zoom.
+            imageControl.ZoomDisplay((float)parameters.ImageZoom);
         }
         finally
         {
@@ -303,11 +306,11 @@ class FacePositionTab : ImageProcessingTabBase
 
     private void InitializeGuidelines()
     {
-        // Source pixels, as ImageControl maps the frame onto itself: not scaled by the zoom.
-        var rect = parameters.HeadRectangle;
+        // Scale
+        var rect = DrawingUtils.Scale(parameters.HeadRectangle, parameters.ImageZoom);
         
         // Adjust value by offset left and top picture cells.
-        var pt = new Point(-parameters.SourceFrame.X, -parameters.SourceFrame.Y);
+        var pt = DrawingUtils.Scale(new Point(-parameters.SourceFrame.X, -parameters.SourceFrame.Y), parameters.ImageZoom);
         // HeadRectangle is in source image coordinates, so it is shifted by the frame origin into
         // frame-relative display coordinates.
         rect.Offset(pt);
@@ -340,7 +343,7 @@ class FacePositionTab : ImageProcessingTabBase
 
     private void ApplyFacePosition()
     {
-        var rect = imageControl.GetGuidelinesRect();
+        var rect = DrawingUtils.Scale(imageControl.GetGuidelinesRect(), 1 / parameters.ImageZoom);
         // The reverse of InitializeGuidelines: frame-relative coordinates become source image
         // coordinates again.
         rect.Offset(parameters.SourceFrame.Location);
