@@ -146,11 +146,11 @@ namespace Mars.inPhoto.ImageProcessing.Controls
         private void TrackBarMouseDown(object sender, MouseEventArgs e)
         {
             // Maps the click X to a value so the thumb jumps to the pointer, assuming a 15 px
-            // margin at each end of the track. With width 235 and Maximum 100, k = 2.05 and a
+            // margin at each end of the track. With width 235 and range 0..100, k = 2.05 and a
             // click at X = 118 gives round(103 / 2.05) = 50. The result is clamped to the range.
             // No event is raised here; MouseUp reports the change.
-            var k = (trackBar.Width - 30d) / trackBar.Maximum;
-            var v = (int)Math.Round((e.X - 15d) / k);
+            var k = (trackBar.Width - 30d) / (trackBar.Maximum - trackBar.Minimum);
+            var v = trackBar.Minimum + (int)Math.Round((e.X - 15d) / k);
             if (v < trackBar.Minimum) v = trackBar.Minimum;
             if (v > trackBar.Maximum) v = trackBar.Maximum;
             trackBar.Value = v;
