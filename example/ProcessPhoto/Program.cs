@@ -44,7 +44,8 @@ namespace ProcessPhoto
             }
 
             Console.WriteLine("Outcome: {0}", result.Outcome);
-            if (result.Image == null)
+            if (result.Image == null || result.Outcome == ImageProcessingOutcome.Skip ||
+                result.Outcome == ImageProcessingOutcome.Cancel)
             {
                 return 0;
             }

@@ -1,5 +1,7 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Mars.Common.Controls;
 using Mars.inPhoto.ImageProcessing;
@@ -135,6 +137,20 @@ namespace MarsinPhoto.Tests
                 Settings.Default.Brightness = brightness;
                 Settings.Default.Save();
             }
+        }
+
+        [LinuxX64Fact]
+        public void Example_WritesNoFileOnCancel()
+        {
+            var output = Path.Combine(Path.GetTempPath(), "MarsinPhoto.Tests.cancel.jpg");
+            File.Delete(output);
+            TestSupport.WhenDialogShown(form => ClickButton(form, "Cancel"));
+
+            var main = Assembly.Load("ProcessPhoto").GetType("ProcessPhoto.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            var exitCode = main.Invoke(null, new object[] { new[] { "Manual", TestSupport.Portrait, output } });
+
+            Assert.Equal(0, exitCode);
+            Assert.False(File.Exists(output));
         }
 
         private static void ClickButton(ImageProcessingForm form, string header)
