@@ -81,5 +81,16 @@ namespace MarsinPhoto.Tests
                 Seen = (Seen + " " + firstTime).Trim();
             }
         }
+
+        [Fact]
+        public void HeadFrame_TakesNoWidthOrHeightBelowItsSmallestStep()
+        {
+            var control = new HintRectControl();
+            control.SetPrecision(1);
+
+            control.SetHintRectParams(new[] { 50f, 40f, 0f, -3f });
+
+            Assert.Equal(new[] { 50f, 40f, 0.1f, 0.1f }, control.GetHintRectParams());
+        }
     }
 }

@@ -39,7 +39,7 @@ namespace Mars.inPhoto.ImageProcessing.Tabs.SizeProportions
             updating = true;
             for (var i = 0; i < numbers.Length; i++)
             {
-                numbers[i].Value = (decimal)values[i];
+                numbers[i].Value = Math.Max(numbers[i].Minimum, (decimal)values[i]);
             }
             updating = false;
         }
@@ -49,12 +49,18 @@ namespace Mars.inPhoto.ImageProcessing.Tabs.SizeProportions
             return numbers.Select(x => (float)x.Value).ToArray();
         }
 
+        /// <summary>
+        /// The frame's width and height take no value below the smallest step.
+        /// </summary>
         public void SetPrecision(int decimals)
         {
+            updating = true;
             foreach (var number in numbers)
             {
                 number.DecimalPlaces = decimals;
             }
+            numbers[2].Minimum = numbers[3].Minimum = (decimal)Math.Pow(10, -decimals);
+            updating = false;
         }
 
         public void SetUnitName(string caption)
