@@ -59,10 +59,13 @@ namespace Mars.Common.Profiles
 
         public override void SetPropertyValues(SettingsContext context, SettingsPropertyValueCollection collection)
         {
+            // A setting that was not changed keeps its stored value, or its default when none was stored.
             var stored = Load();
             foreach (SettingsPropertyValue value in collection)
             {
+                if (!value.IsDirty) continue;
                 stored[value.Name] = Convert.ToString(value.SerializedValue);
+                value.IsDirty = false;
             }
 
             Directory.CreateDirectory(Path.GetDirectoryName(FileName));

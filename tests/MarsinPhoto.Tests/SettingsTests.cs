@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using Mars.Common.Profiles;
 using Mars.Common.Tools;
 using Mars.inPhoto.ImageProcessing;
@@ -35,6 +36,31 @@ namespace MarsinPhoto.Tests
                 Settings.Default.ResultImageSize = size;
                 Settings.Default.Gamma = gamma;
                 Settings.Default.Save();
+            }
+        }
+
+        [Fact]
+        public void SavingOneChangedSetting_KeepsTheOthersStoredOrDefault()
+        {
+            var file = new ImageProcessingSettingsProvider().FileName;
+            File.Delete(file);
+            try
+            {
+                var first = new Settings();
+                first["Gamma"] = 1.7;
+                first.Save();
+                var second = new Settings();
+                second["Brightness"] = 17;
+                second.Save();
+
+                var next = new Settings();
+                Assert.Equal(17, next.Brightness);
+                Assert.Equal(1.7, next.Gamma);
+                Assert.Equal("Millimeters", next.ImageSizeUnits);
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
