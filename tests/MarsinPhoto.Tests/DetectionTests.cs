@@ -37,5 +37,16 @@ namespace MarsinPhoto.Tests
             Assert.True(new HeadEyes().GetCoordinates(TestSupport.Portrait, 21, ref head, ref eye1, ref eye2));
             Assert.True(head.Width > 90 && eye1.Radius > 0);
         }
+
+        [LinuxX64Fact]
+        public void FaceNearTheBottomEdge_IsProcessedAndGivesItsOutcome()
+        {
+            using var portrait = new Bitmap(TestSupport.Portrait);
+            using var cut = portrait.Clone(new Rectangle(0, 0, 220, 180), portrait.PixelFormat);
+
+            var result = ImageProcessor.ProcessImage(cut, ImageProcessorMode.Auto, false);
+
+            Assert.Equal(ImageProcessingOutcome.FrameNotFit, result.Outcome);
+        }
     }
 }

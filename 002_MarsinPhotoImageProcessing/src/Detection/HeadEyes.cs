@@ -182,8 +182,9 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                 int chinvertical = heightcog * 7 / 100;
                 // Unlike the other scans this one does not stop at the first hit. It keeps the row
                 // with the largest jump in the middle 2% of the face width, so the strongest chin
-                // edge wins.
-                for (int i = head.rect.Bottom - threshold; i < head.rect.Bottom + chinvertical; i++)
+                // edge wins. The sample window reaches i + threshold - 1, so the rows stop at
+                // Height - threshold to keep it inside the image.
+                for (int i = head.rect.Bottom - threshold; i < head.rect.Bottom + chinvertical && i <= grayframe.Height - threshold; i++)
                 {
                     for (int j = head.rect.X + head.rect.Width * 49 / 100; j < head.rect.X + head.rect.Width * 51 / 100; j++)
                     {
