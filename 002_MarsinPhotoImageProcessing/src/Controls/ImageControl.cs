@@ -239,8 +239,9 @@ namespace Mars.inPhoto.ImageProcessing.Controls
 
         public void ZoomGuidelines(double ratio)
         {
-            // Zooms around the image's centre, not the control's.
-            guidelines.Zoom(ratio, DrawingUtils.Center(image.Size));
+            // The frame zooms around its own centre, which is the control's centre; the guidelines
+            // are in result pixels, so that centre is taken in them.
+            guidelines.Zoom(ratio, DrawingUtils.Scale(new PointF(Width / 2f, Height / 2f), 1 / displayZoom));
         }
 
         public void ZoomDisplay(float value)
@@ -345,13 +346,13 @@ namespace Mars.inPhoto.ImageProcessing.Controls
         /// <summary>
         /// Must be paired with RestoreZoom: the zoom doubled here is halved there, and the offset
         /// is cleared there. The offset is overwritten, not added to, so any earlier pan is
-        /// discarded.
+        /// discarded. It puts the doubled target on the centre, where the pointer goes.
         /// </summary>
         private void AutoZoom(Point target)
         {
             var center = DrawingUtils.Center(Size);
-            displayOffset.X = center.X - target.X;
-            displayOffset.Y = center.Y - target.Y;
+            displayOffset.X = center.X - (int)(target.X * AutoZoomScale);
+            displayOffset.Y = center.Y - (int)(target.Y * AutoZoomScale);
 
             displayZoom *= 2;
             inAutoZoom = true;
@@ -374,8 +375,10 @@ namespace Mars.inPhoto.ImageProcessing.Controls
 
             var transforms = new Matrix();
 
-            // move image
-            transforms.Translate(displayOffset.X, displayOffset.Y);
+            // move image; in auto zoom the frame fills the larger fragment, which begins half the
+            // control before it, so the image is moved on by that half
+            var offset = inAutoZoom ? displayOffset + new Size(DrawingUtils.Center(Size)) : displayOffset;
+            transforms.Translate(offset.X, offset.Y);
 
             // then rotate image
             transforms.RotateAt(rotation, DrawingUtils.Center(Size));
@@ -393,8 +396,6 @@ namespace Mars.inPhoto.ImageProcessing.Controls
             // prepare rectangle to draw from
             var displayZoomScale = inAutoZoom ? 1 : AutoZoomScale;
             var imagePart = DrawingUtils.Zoom(frame, displayZoomScale);
-            var imagePartOffset = DrawingUtils.Scale(displayOffset, displayZoom);
-            imagePart.Offset(-imagePartOffset.X, -imagePartOffset.Y);
 
             // draw
             graphics.DrawImage(image, srcPoint, imagePart, GraphicsUnit.Pixel);
@@ -615,7 +616,7 @@ namespace Mars.inPhoto.ImageProcessing.Controls
                 lines.ForEach(x => x.Offset(dx, dy));
             }
 
-            public void Zoom(double ratio, Point center)
+            public void Zoom(double ratio, PointF center)
             {
                 // Indices follow the constructor order: 0 left, 1 top, 2 right, 3 bottom.
                 var left = lines[0].Position;

@@ -46,7 +46,8 @@ class FacePositionTab : ImageProcessingTabBase
 
         facePositionControls.ApplyFacePositionClick += delegate { ApplyFacePosition(); };
 
-        parameters.HintRectChanged += ApplyHintsPosition;
+        parameters.HintRectChanged += PlaceAgain;
+        parameters.ResultSizeChanged += PlaceAgain;
         parameters.DPIChanged += ResolutionChanged;
         parameters.ResultimgImageChanged += ResultimgImageChanged;
 
@@ -165,16 +166,7 @@ class FacePositionTab : ImageProcessingTabBase
             facePositionControls.CenterXTracker,
             MinCenterX,
             MaxCenterX,
-            (v, fv) =>
-            {
-                // The difference is taken as a screen offset so the same path as a mouse drag is
-                // used; ImageMove then divides it by zoom again.
-                var newX = parameters.FrameCenterX - v;
-                ImageMove(new PointF((float)newX, 0));
-
-                var offsetCorrection = newX * parameters.ImageZoom;
-                imageControl.OffsetGuidelines(offsetCorrection, 0);
-            },
+            (v, fv) => MoveCenterTo(v, parameters.FrameCenterY),
             handler => parameters.CenterChanged += handler,
             () =>
             {
@@ -186,14 +178,7 @@ class FacePositionTab : ImageProcessingTabBase
             facePositionControls.CenterYTracker,
             MinCenterY,
             MaxCenterY,
-            (v, fv) =>
-            {
-                var newY = parameters.FrameCenterY - v;
-                ImageMove(new PointF(0, (float)newY));
-
-                var offsetCorrection = newY * parameters.ImageZoom;
-                imageControl.OffsetGuidelines(0, offsetCorrection);
-            },
+            (v, fv) => MoveCenterTo(parameters.FrameCenterX, v),
             handler => parameters.CenterChanged += handler,
             () =>
             {
@@ -219,6 +204,18 @@ class FacePositionTab : ImageProcessingTabBase
                 facePositionControls.RotationTracker.Value = (int)Math.Round(parameters.RotationAngle);
             }
             );
+    }
+
+    /// <summary>
+    /// The change of the centre, in source pixels, is taken as the offset in result pixels that a
+    /// drag would give, so the same path as a mouse drag is used and the guidelines move with it.
+    /// </summary>
+    private void MoveCenterTo(double x, double y)
+    {
+        var shift = new PointF((float)(parameters.FrameCenterX - x), (float)(parameters.FrameCenterY - y));
+        var offset = ImageProcessingUtils.Rotate(DrawingUtils.Scale(shift, parameters.ImageZoom), parameters.RotationAngle);
+        imageControl.OffsetGuidelines(offset.X, offset.Y);
+        ImageMove(offset);
     }
 
     /// <summary>
@@ -287,9 +284,6 @@ class FacePositionTab : ImageProcessingTabBase
             // adds further event subscriptions.
             ConfigureTrackers();
             InitializeGuidelines();
-            // ImageControl maps the source frame onto itself, while the guidelines and moves are in
-            // result pixels: the frame times the zoom.
-            imageControl.ZoomDisplay((float)parameters.ImageZoom);
         }
         finally
         {
@@ -316,6 +310,20 @@ class FacePositionTab : ImageProcessingTabBase
         rect.Offset(pt);
 
         imageControl.SetGuidelines(rect);
+        // ImageControl maps the source frame onto itself, while the guidelines and moves are in
+        // result pixels: the frame times the zoom.
+        imageControl.ZoomDisplay((float)parameters.ImageZoom);
+    }
+
+    /// <summary>
+    /// A new size or head frame places the frame around the head again, after the steps have run:
+    /// the hints, the display and the guidelines follow it.
+    /// </summary>
+    private void PlaceAgain()
+    {
+        ApplyHintsPosition();
+        ShowImage();
+        InitializeGuidelines();
     }
 
     private void ApplyAspectRatio()
