@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Mars.Common.Controls;
 using Mars.inPhoto.ImageProcessing;
 using Mars.inPhoto.ImageProcessing.Controls;
 using Mars.inPhoto.ImageProcessing.Processing;
@@ -36,7 +35,7 @@ namespace MarsinPhoto.Tests
                 // 30 px below the centre of the doubled view is 15 px below the pressed point.
                 Drag(control, new Point(center.X, (int)Math.Round(before.Top * displayZoom)), center, new Point(center.X, center.Y + 30));
                 dragged = control.GetGuidelinesRect();
-                ClickButton(form, "Cancel");
+                TestSupport.ClickButton(form, "Cancel");
             });
 
             ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.Manual);
@@ -88,7 +87,7 @@ namespace MarsinPhoto.Tests
                 Tab(form, "Face Position");
                 apply.PerformClick();
                 heads.Add(parameters.HeadRectangle);
-                ClickButton(form, "Save");
+                TestSupport.ClickButton(form, "Save");
             });
 
             var result = ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.Manual);
@@ -154,11 +153,6 @@ namespace MarsinPhoto.Tests
         private static void Tab(ImageProcessingForm form, string caption)
         {
             form.MainMenu.Items.Cast<ToolStripItem>().First(x => x.Text == caption).PerformClick();
-        }
-
-        private static void ClickButton(ImageProcessingForm form, string header)
-        {
-            form.ButtonsPanel.Controls.OfType<CommandLink>().First(x => x.HeaderText == header).PerformClick();
         }
     }
 }

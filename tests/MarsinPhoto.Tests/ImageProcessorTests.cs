@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Mars.Common.Controls;
 using Mars.inPhoto.ImageProcessing;
 using Mars.inPhoto.ImageProcessing.Properties;
 using Xunit;
@@ -47,7 +46,7 @@ namespace MarsinPhoto.Tests
                 var notFit = ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.Auto);
                 Assert.Equal(ImageProcessingOutcome.FrameNotFit, notFit.Outcome);
 
-                TestSupport.WhenDialogShown(form => ClickButton(form, "Cancel"));
+                TestSupport.WhenDialogShown(form => TestSupport.ClickButton(form, "Cancel"));
                 var asked = ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.SemiAuto);
                 Assert.Equal(ImageProcessingOutcome.Cancel, asked.Outcome);
             }
@@ -67,7 +66,7 @@ namespace MarsinPhoto.Tests
         [LinuxX64Fact]
         public void Manual_SaveReturnsTheImage()
         {
-            TestSupport.WhenDialogShown(form => ClickButton(form, "Save"));
+            TestSupport.WhenDialogShown(form => TestSupport.ClickButton(form, "Save"));
 
             var result = ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.Manual);
 
@@ -102,7 +101,7 @@ namespace MarsinPhoto.Tests
             {
                 setAsDefault = FileItem(form, "Set as default").Enabled;
                 skip = FileItem(form, "Skip").Enabled;
-                ClickButton(form, "Save");
+                TestSupport.ClickButton(form, "Save");
             });
 
             ImageProcessor.Configure();
@@ -124,7 +123,7 @@ namespace MarsinPhoto.Tests
                     var tracker = form.ParamsPanel.Controls[0].Controls.OfType<Mars.inPhoto.ImageProcessing.Controls.TrackerControl>().First();
                     tracker.Controls.OfType<Button>().First(x => x.Text == "+").PerformClick();
                     FileItem(form, "Set as default").PerformClick();
-                    ClickButton(form, "Cancel");
+                    TestSupport.ClickButton(form, "Cancel");
                 });
 
                 var result = ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.Manual);
@@ -144,18 +143,13 @@ namespace MarsinPhoto.Tests
         {
             var output = Path.Combine(Path.GetTempPath(), "MarsinPhoto.Tests.cancel.jpg");
             File.Delete(output);
-            TestSupport.WhenDialogShown(form => ClickButton(form, "Cancel"));
+            TestSupport.WhenDialogShown(form => TestSupport.ClickButton(form, "Cancel"));
 
             var main = Assembly.Load("ProcessPhoto").GetType("ProcessPhoto.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             var exitCode = main.Invoke(null, new object[] { new[] { "Manual", TestSupport.Portrait, output } });
 
             Assert.Equal(0, exitCode);
             Assert.False(File.Exists(output));
-        }
-
-        private static void ClickButton(ImageProcessingForm form, string header)
-        {
-            form.ButtonsPanel.Controls.OfType<CommandLink>().First(x => x.HeaderText == header).PerformClick();
         }
 
         private static ToolStripItem FileItem(ImageProcessingForm form, string text)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Mars.Common.Controls;
 using Mars.inPhoto.ImageProcessing;
 using Xunit;
 
@@ -29,6 +30,11 @@ namespace MarsinPhoto.Tests
         internal static void UseOwnSettingsFolder()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "MarsinPhoto.Tests." + Process.GetCurrentProcess().Id));
+        }
+
+        public static void ClickButton(ImageProcessingForm form, string header)
+        {
+            form.ButtonsPanel.Controls.OfType<CommandLink>().First(x => x.HeaderText == header).PerformClick();
         }
 
         /// <summary>

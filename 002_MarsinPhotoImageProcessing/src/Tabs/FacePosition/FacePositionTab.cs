@@ -48,7 +48,6 @@ class FacePositionTab : ImageProcessingTabBase
 
         parameters.HintRectChanged += PlaceAgain;
         parameters.ResultSizeChanged += PlaceAgain;
-        parameters.DPIChanged += ResolutionChanged;
         parameters.ResultimgImageChanged += ResultimgImageChanged;
 
         imageControl.ImageMove += ImageMove;
@@ -56,9 +55,6 @@ class FacePositionTab : ImageProcessingTabBase
         imageControl.Rotate += Rotate;
     }
 
-
-    private void ResolutionChanged(float previousDPI)
-        => imageControl.ZoomDisplay(parameters.DPI / previousDPI);
 
     private void ResultimgImageChanged()
     {
@@ -316,8 +312,8 @@ class FacePositionTab : ImageProcessingTabBase
     }
 
     /// <summary>
-    /// A new size or head frame places the frame around the head again, after the steps have run:
-    /// the hints, the display and the guidelines follow it.
+    /// A new size, DPI or head frame places the frame around the head again, after the steps have
+    /// run: the hints, the display and the guidelines follow it.
     /// </summary>
     private void PlaceAgain()
     {
