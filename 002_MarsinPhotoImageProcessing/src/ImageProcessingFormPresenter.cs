@@ -20,7 +20,7 @@ namespace Mars.inPhoto.ImageProcessing
         private readonly bool allowOverwriteSettings;
 
         private readonly ImageProcessingForm form;
-        private ImageProcessingOutcome outcome;
+        private ImageProcessingOutcome outcome = ImageProcessingOutcome.Cancel;
 
         /// <summary>
         /// The empty handler means the event can be raised without a null check.
@@ -124,8 +124,7 @@ namespace Mars.inPhoto.ImageProcessing
         public ImageProcessingOutcome Show()
         {
             form.ShowDialog();
-            // If the form is closed any other way, outcome keeps its default value or the value
-            // from an earlier choice.
+            // Closing the window any other way, e.g. with its close button, cancels.
             return outcome;
         }
 

@@ -64,7 +64,7 @@ namespace MarsinPhoto.Tests
         }
 
         [LinuxX64Fact]
-        public void Manual_SaveReturnsTheImage()
+        public void Manual_SaveReturnsTheImage_AndClosingTheWindowCancels()
         {
             TestSupport.WhenDialogShown(form => TestSupport.ClickButton(form, "Save"));
 
@@ -72,6 +72,9 @@ namespace MarsinPhoto.Tests
 
             Assert.Equal(ImageProcessingOutcome.Save, result.Outcome);
             Assert.Equal(new Size(413, 531), result.Image.Size);
+
+            TestSupport.WhenDialogShown(form => form.Close());
+            Assert.Equal(ImageProcessingOutcome.Cancel, ImageProcessor.ProcessImage(TestSupport.Portrait, ImageProcessorMode.Manual).Outcome);
         }
 
         [LinuxX64Fact]
