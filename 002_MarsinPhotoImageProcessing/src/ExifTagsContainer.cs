@@ -53,8 +53,10 @@ namespace Mars.inPhoto.ImageProcessing
 	                return;
             }
             // The image is saved to a temporary file and copied over the original only after it is
-            // closed, because FromFile keeps the file locked while the image is open.
-            var tempFileName = Path.GetTempFileName();
+            // closed, because FromFile keeps the file locked while the image is open. The temporary
+            // file is deleted however the method ends.
+            using var tempFile = new TempFile();
+            var tempFileName = tempFile.Path;
             using (var image = Image.FromFile(fileName))
             {
                 foreach (var tag in Tags)
@@ -92,7 +94,6 @@ namespace Mars.inPhoto.ImageProcessing
                 }
             }
             File.Copy(tempFileName, fileName, true);
-            File.Delete(tempFileName);
         }
 
         private void SaveImage(Image image, string fileName, bool preserveFormat)
@@ -109,8 +110,8 @@ namespace Mars.inPhoto.ImageProcessing
 
         /// <summary>
         /// Clears all properties, then adds the tags back one at a time and saves after each. Any
-        /// tag whose save throws is removed, so the last successful save holds every tag that could
-        /// be kept.
+        /// tag whose save throws is removed, and a last save writes every tag that could be kept;
+        /// if even that throws, RestoreTags stops before it copies over the target file.
         /// </summary>
         private void FallbackSave(Image image, string fileName, bool preserveFormat)
         {
@@ -123,6 +124,11 @@ namespace Mars.inPhoto.ImageProcessing
 
             foreach (var tag in Tags)
             {
+                // The 'bad' properties that RestoreTags skips stay out here too.
+                if (OSVersionUtils.IsWinXp && badPropertyIds.Contains(tag.Id) && AppInfo.ProductName.Contains("Photo Processor"))
+                {
+                    continue;
+                }
 
                 try
                 {
@@ -148,6 +154,8 @@ namespace Mars.inPhoto.ImageProcessing
             {
                 Log.WarnFormat("Excluded property id: {0}", id);
             }
+            // The save of the last tag may have failed, leaving the file part written.
+            SaveImage(image, fileName, preserveFormat);
         }
 
         /// <summary>

@@ -48,6 +48,28 @@ namespace MarsinPhoto.Tests
         }
 
         [Fact]
+        public void TagsContainer_LeavesTheFileAsItWas_WhenNoSaveSucceeds()
+        {
+            // libgdiplus reads icons but has no encoder to write one back.
+            var icon = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ico");
+            using (var file = File.Create(icon)) SystemIcons.Application.Save(file);
+            var length = new FileInfo(icon).Length;
+            try
+            {
+                var container = new ExifTagsContainer();
+                container.LoadTags(icon);
+                container.Merge(Exif.CreateResolutionTags(300));
+
+                Assert.ThrowsAny<Exception>(() => container.RestoreTags());
+                Assert.Equal(length, new FileInfo(icon).Length);
+            }
+            finally
+            {
+                File.Delete(icon);
+            }
+        }
+
+        [Fact]
         public void SetImageResolution_SetsTheTagsOfALoadedImage()
         {
             using var image = Image.FromFile(TestSupport.Portrait);
