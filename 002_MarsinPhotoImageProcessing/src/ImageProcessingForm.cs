@@ -63,7 +63,7 @@ namespace Mars.inPhoto.ImageProcessing
       // panels. For example, 35 + 37 = 72 pixels.
       var totalComponentHeight = statusStrip.Height + mainMenu.Height;
 
-      if (compactModeOn)
+      if (compactModeOn && !this.compactModeOn)
       {
         Height -= totalComponentHeight;
         mainMenu.Visible = false;
@@ -74,7 +74,7 @@ namespace Mars.inPhoto.ImageProcessing
         mainPanel.Top -= mainMenu.Height;
         rightPanel.Top -= mainMenu.Height;
       }
-      else if (this.compactModeOn)
+      else if (!compactModeOn && this.compactModeOn)
       {
         Height += totalComponentHeight;
         mainMenu.Visible = true;
@@ -175,6 +175,8 @@ namespace Mars.inPhoto.ImageProcessing
       this.statusStrip.AutoSize = false;
       this.statusStrip.BackColor = System.Drawing.SystemColors.Control;
       this.statusStrip.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+      this.statusStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+        this.statusLabel});
       this.statusStrip.Location = new System.Drawing.Point(0, 524);
       this.statusStrip.Name = "statusStrip";
       this.statusStrip.ShowItemToolTips = true;

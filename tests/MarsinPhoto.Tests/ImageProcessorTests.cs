@@ -155,6 +155,25 @@ namespace MarsinPhoto.Tests
             Assert.False(File.Exists(output));
         }
 
+        [Fact]
+        public void Form_ShowsTheStatus_AndCompactModeTakesTheStripsAwayOnce()
+        {
+            using var form = new ImageProcessingForm();
+            var height = form.Height;
+            var panelTop = form.MainPanel.Top;
+            var strip = form.Controls.OfType<StatusStrip>().Single();
+
+            form.UpdateStatus("Face found");
+            form.SetCompactMode(true);
+            form.SetCompactMode(true);
+
+            Assert.Contains(strip.Items.Cast<ToolStripItem>(), x => x.Text == "Face found");
+            Assert.Equal(height - strip.Height - form.MainMenu.Height, form.Height);
+            form.SetCompactMode(false);
+            Assert.Equal(height, form.Height);
+            Assert.Equal(panelTop, form.MainPanel.Top);
+        }
+
         private static ToolStripItem FileItem(ImageProcessingForm form, string text)
         {
             var file = (ToolStripMenuItem)form.MainMenu.Items[0];
