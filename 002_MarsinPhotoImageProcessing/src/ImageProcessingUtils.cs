@@ -57,11 +57,11 @@ namespace Mars.inPhoto.ImageProcessing
 
             var right1 = current.X >= center.X;
             var right = previous.X >= center.X;
-            // Crossing the vertical line through center flips the Atan branch by 180 degrees; the
-            // sign of the result depends on which branch the difference fell into.
+            // Crossing the vertical line through center flips the Atan branch by 180 degrees, so
+            // the difference is taken 180 degrees back towards zero, e.g. 178 becomes -2.
             if (right != right1)
             {
-                aa = aa - 180;
+                aa = aa > 0 ? aa - 180 : aa + 180;
             }
             return aa;
 
@@ -79,9 +79,9 @@ namespace Mars.inPhoto.ImageProcessing
             double w = image.Width;
             double h = image.Height;
             double a = angle * Math.PI / 180;
-            double rotAngle = a;
-            // Normalises negative angles into 0..2PI so the quadrant tests below apply; angles of
-            // 2PI or more are not reduced.
+            // Reduces the angle below 2PI and moves negative angles into 0..2PI, so the quadrant
+            // tests below apply.
+            double rotAngle = a % (2 * Math.PI);
             while (rotAngle < 0)
                 rotAngle += 2 * Math.PI;
 

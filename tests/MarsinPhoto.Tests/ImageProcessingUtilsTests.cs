@@ -19,6 +19,14 @@ namespace MarsinPhoto.Tests
             Assert.Equal(new Size(107, 107), rotated.Size);
             using var simplified = ImageProcessingUtils.RotateImageSimplified(image, 30);
             Assert.Equal(image.Size, simplified.Size);
+
+            // A whole turn more gives the same image: the marked left end on top.
+            using (var graphics = Graphics.FromImage(image)) graphics.FillRectangle(Brushes.Red, 0, 0, 30, 50);
+            using var quarter = ImageProcessingUtils.RotateImage(image, 90);
+            using var turnAndQuarter = ImageProcessingUtils.RotateImage(image, 450);
+            Assert.Equal(quarter.Size, turnAndQuarter.Size);
+            Assert.Equal(Color.Red.ToArgb(), quarter.GetPixel(25, 5).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), turnAndQuarter.GetPixel(25, 5).ToArgb());
         }
 
         [Fact]
