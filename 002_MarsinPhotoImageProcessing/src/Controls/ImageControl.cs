@@ -167,9 +167,9 @@ namespace Mars.inPhoto.ImageProcessing.Controls
 
             // Both streams come from the same mouse moves, so Zip pairs each move's two results.
             // The default cursor applies only when the point is on neither a guideline nor the
-            // rotation band.
+            // rotation band, and no rotation drag runs.
             isMouseOnGuideline.Zip(isInRotationZone, (x, y) => !x && !y)
-                              .Where(x => x)
+                              .Where(x => x && !rotationDrag.IsDragging)
                               .Subscribe(x => Cursor = Cursors.Default);
         }
 
@@ -373,7 +373,7 @@ namespace Mars.inPhoto.ImageProcessing.Controls
         {
             graphics.Clear(backColor);
 
-            var transforms = new Matrix();
+            using var transforms = new Matrix();
 
             // move image; in auto zoom the frame fills the larger fragment, which begins half the
             // control before it, so the image is moved on by that half
@@ -481,15 +481,15 @@ namespace Mars.inPhoto.ImageProcessing.Controls
         private class Hints
         {
             /// <summary>
-            /// Hints read Left, Top, Right and Bottom as percentages. With X 25 and Width 75, Right
-            /// is 100, so the default bands sit at 25% and 100%, not 75%.
+            /// Hints read Left, Top, Right and Bottom as percentages. With X 25 and Width 50, Right
+            /// is 75, so the default bands sit at 25% and 75%.
             /// </summary>
             private static readonly RectangleF defaultPositions = new RectangleF
                 {
                     X = 25,
                     Y = 25,
-                    Width = 75,
-                    Height = 75
+                    Width = 50,
+                    Height = 50
                 };
 
             private class Hint
