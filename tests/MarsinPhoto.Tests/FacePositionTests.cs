@@ -25,7 +25,8 @@ namespace MarsinPhoto.Tests
             {
                 var (control, _, parameters) = FacePosition(form);
                 before = control.GetGuidelinesRect();
-                displayZoom = control.Height / (float)parameters.ResultSizePixels.Height;
+                // The control's own zoom of result pixels, with which it draws the lines.
+                displayZoom = (float)typeof(ImageControl).GetField("displayZoom", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
                 var center = new Point(control.Width / 2, control.Height / 2);
 
                 // Held, the view doubles around the pressed point and puts it on the centre, where

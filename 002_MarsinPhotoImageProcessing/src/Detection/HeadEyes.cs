@@ -51,12 +51,12 @@ namespace Mars.inPhoto.ImageProcessing.Detection
         /// </summary>
         public bool GetCoordinates(Image image, int threshold, ref Rectangle rectHead, ref CircleF circle1, ref CircleF circle2)
         {
-            Emgu.CV.Image<Bgr, byte> fila = new Image<Bgr, byte>(new Bitmap(image) );
+            // Every image here is disposed however the method returns.
+            using var bitmap = new Bitmap(image);
+            using Emgu.CV.Image<Bgr, byte> fila = new Image<Bgr, byte>(bitmap);
             if (fila != null)
             {
-                Image<Gray, byte> grayframe = null; //Converts the image to grayscale
-
-                grayframe = fila.Convert<Gray, byte>();
+                using Image<Gray, byte> grayframe = fila.Convert<Gray, byte>(); //Converts the image to grayscale
                 //Face Detector
                 MCvAvgComp[] detectedHeads = haar.Detect(grayframe, 1.2, 10,
                                     HAAR_DETECTION_TYPE.DO_CANNY_PRUNING,
@@ -178,7 +178,7 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                 // This height includes the strip between the refined top and the detected top. For
                 // example, a face height of 200 with a 30-pixel strip gives 230, and 7% of that is
                 // 16 rows allowed below the chin.
-                int heightcog = head.rect.Height - (head.rect.Y - inic);
+                int heightcog = head.rect.Height + (head.rect.Y - inic);
                 int chinvertical = heightcog * 7 / 100;
                 // Unlike the other scans this one does not stop at the first hit. It keeps the row
                 // with the largest jump in the middle 2% of the face width, so the strongest chin
@@ -224,7 +224,8 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                 // lies below the detected bottom.
                 rectHead.Height = rectHead.Height + (head.rect.Y - inic) + (finish - head.rect.Bottom);
 
-                Image<Gray, Byte> hola = fila.Copy(rectHead).Convert<Gray, byte>();
+                using var headCopy = fila.Copy(rectHead);
+                using Image<Gray, Byte> hola = headCopy.Convert<Gray, byte>();
                 int minEyeSize = 50;
                 // The minimum eye size is 10% of the detected face width, which replaces the fixed
                 // 50.
@@ -265,10 +266,6 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                         break;
 
                 }
-				
-				fila.Dispose();
-                grayframe.Dispose();
-                hola.Dispose();
             }
             return true;
         }
