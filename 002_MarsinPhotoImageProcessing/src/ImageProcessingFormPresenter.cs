@@ -124,6 +124,8 @@ namespace Mars.inPhoto.ImageProcessing
         public ImageProcessingOutcome Show()
         {
             form.ShowDialog();
+            // A dialog is not disposed when it closes.
+            form.Dispose();
             // Closing the window any other way, e.g. with its close button, cancels.
             return outcome;
         }

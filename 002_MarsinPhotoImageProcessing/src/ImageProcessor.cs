@@ -85,6 +85,9 @@ namespace Mars.inPhoto.ImageProcessing
 
     public void Dispose()
     {
+      // The source and working images stay: a tab that was not shown last outlives the dialog
+      // and still draws them.
+      OriginalImage.Dispose();
     }
 
     private void Initialize(Image image)

@@ -166,6 +166,12 @@ namespace Mars.inPhoto.ImageProcessing.Controls
                 components.Dispose();
             }
             base.Dispose(disposing);
+            // After the picture box, which shows the display image until it is disposed.
+            if (disposing)
+            {
+                Brush.Dispose();
+                displayImage.Dispose();
+            }
         }
 
         #region Component Designer generated code

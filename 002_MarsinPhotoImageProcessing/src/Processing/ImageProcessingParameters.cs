@@ -99,10 +99,11 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 
         /// <summary>
         /// Copies SourceImage into a new bitmap, so edits to WorkingImage leave the source
-        /// untouched. SourceImage must be set first.
+        /// untouched, and disposes the one it replaces. SourceImage must be set first.
         /// </summary>
         public void InitWorkingImage()
         {
+            WorkingImage?.Dispose();
             WorkingImage = new Bitmap(SourceImage);
         }
 
