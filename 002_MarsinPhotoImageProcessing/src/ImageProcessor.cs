@@ -85,8 +85,8 @@ namespace Mars.inPhoto.ImageProcessing
 
     public void Dispose()
     {
-      // The source and working images stay: a tab that was not shown last outlives the dialog
-      // and still draws them.
+      // The source and working images stay: the controls of a tab that was left before the dialog
+      // closed outlive it and still draw them.
       OriginalImage.Dispose();
     }
 
