@@ -34,7 +34,7 @@ namespace Mars.inPhoto.ImageProcessing.Processing
         event System.Action ImageCorrectionChanged;
         void OnImageCorrectionChanged();
 
-        event System.Action ResultimgImageChanged;
+        event System.Action ResultingImageChanged;
         void OnResultingImageChanged();
 
         event System.Action HeadRectangleChanged;

@@ -73,11 +73,11 @@ namespace Mars.inPhoto.ImageProcessing.Processing
             ImageCorrectionChanged();
         }
 
-        public event Action ResultimgImageChanged = delegate { };
+        public event Action ResultingImageChanged = delegate { };
 
         public void OnResultingImageChanged()
         {
-            ResultimgImageChanged();
+            ResultingImageChanged();
         }
 
         public event Action HeadRectangleChanged = delegate { };

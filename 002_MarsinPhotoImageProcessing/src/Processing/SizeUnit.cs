@@ -8,13 +8,13 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 
 	internal abstract class SizeUnit
 	{
-		private static readonly List<SizeUnit> knownUnits = new List<SizeUnit> { new Percents(), new Pixels(), new Millimeters(), new Cantimeters(), new Inches() };
+		private static readonly List<SizeUnit> knownUnits = new List<SizeUnit> { new Percents(), new Pixels(), new Millimeters(), new Centimeters(), new Inches() };
 
 		public abstract void CalculateResultSize(IImageProcessingParameters parameters);
 
 		public abstract void CalculateHintsRectangle(IImageProcessingParameters parameters);
 
-		public abstract void ConverSizeFromPixels(IImageProcessingParameters imageProcessingParameters);
+		public abstract void ConvertSizeFromPixels(IImageProcessingParameters imageProcessingParameters);
 
 		public abstract void ConvertSizeToPixels(IImageProcessingParameters parameters);
 
@@ -105,7 +105,7 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 				parameters.HintsRectanglePercents = new RectangleF(left, top, width, height);
 			}
 
-			public override void ConverSizeFromPixels(IImageProcessingParameters parameters)
+			public override void ConvertSizeFromPixels(IImageProcessingParameters parameters)
 			{
 				// Assumes ResultImageSize currently holds pixels. The result is not rounded.
 				parameters.ResultImageSize = new SizeF(this.PixelsToUnits(parameters.ResultImageSize.Width, parameters), this.PixelsToUnits(parameters.ResultImageSize.Height, parameters));
@@ -128,10 +128,10 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 			}
 		}
 
-		internal class Cantimeters : PrintSizeUnit
+		internal class Centimeters : PrintSizeUnit
 		{
-			public Cantimeters()
-				: base("Cantimeters", 2.54f)
+			public Centimeters()
+				: base("Cantimeters", 2.54f) // the name stored in the settings
 			{
 				this.HintsUnitCaption = this.SizeUnitCaption = "cm";
 			}
@@ -183,7 +183,7 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 			/// <summary>
 			/// The size is already in pixels, so nothing changes.
 			/// </summary>
-			public override void ConverSizeFromPixels(IImageProcessingParameters imageProcessingParameters)
+			public override void ConvertSizeFromPixels(IImageProcessingParameters imageProcessingParameters)
 			{
 			}
 		}
@@ -230,7 +230,7 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 				this.CalculateHintsRectangle(parameters);
 			}
 
-			public override void ConverSizeFromPixels(IImageProcessingParameters parameters)
+			public override void ConvertSizeFromPixels(IImageProcessingParameters parameters)
 			{
 				// Drops the absolute size and keeps only the reduced width-to-height ratio.
 				parameters.ResultImageSize = ResizingUtils.SimplifyRatio(parameters.ResultImageSize.Width, (double)parameters.ResultImageSize.Height);

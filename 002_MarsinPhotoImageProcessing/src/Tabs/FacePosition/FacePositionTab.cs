@@ -48,7 +48,7 @@ class FacePositionTab : ImageProcessingTabBase
 
         parameters.HintRectChanged += PlaceAgain;
         parameters.ResultSizeChanged += PlaceAgain;
-        parameters.ResultimgImageChanged += ResultimgImageChanged;
+        parameters.ResultingImageChanged += ResultingImageChanged;
 
         imageControl.ImageMove += ImageMove;
         imageControl.ZoomChange += ZoomChange;
@@ -56,7 +56,7 @@ class FacePositionTab : ImageProcessingTabBase
     }
 
 
-    private void ResultimgImageChanged()
+    private void ResultingImageChanged()
     {
         imageControl.UpdateFrame(parameters.SourceFrame, parameters.RotationAngle);
         ApplyAspectRatio();

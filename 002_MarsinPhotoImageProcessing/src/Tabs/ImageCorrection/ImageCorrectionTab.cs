@@ -24,7 +24,7 @@ class ImageCorrectionTab : ImageProcessingTabBase
         ParamsControl = imageCorrectionControls;
 
         // The displayed image is replaced whenever the filter chain produces a new result.
-        parameters.ResultimgImageChanged += UpdateImage;
+        parameters.ResultingImageChanged += UpdateImage;
     }
 
     protected override void OnActivated(bool firstTime)

@@ -59,7 +59,7 @@ namespace Mars.inPhoto.ImageProcessing.Tabs.SizeProportions
 				parameters.OnResultSizeChanged();
 			};
 			imageSizeControl.SetSizeInPixels(parameters.ResultSizePixels);
-			parameters.ResultimgImageChanged += () => imageSizeControl.SetSizeInPixels(parameters.ResultSizePixels);
+			parameters.ResultingImageChanged += () => imageSizeControl.SetSizeInPixels(parameters.ResultSizePixels);
 			return imageSizeControl;
 		}
 

@@ -44,7 +44,7 @@ namespace Mars.inPhoto.ImageProcessing.Tabs.SizeProportions
         {
             if (suppressRefresh)
             {
-                Unit.ConverSizeFromPixels(parameters);
+                Unit.ConvertSizeFromPixels(parameters);
                 Unit.ConvertHintsFromPercents(parameters);
             }
             parameters.ImageSizeUnits = Unit;
