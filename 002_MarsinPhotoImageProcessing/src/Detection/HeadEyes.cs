@@ -53,10 +53,10 @@ namespace Mars.inPhoto.ImageProcessing.Detection
         {
             // Every image here is disposed however the method returns.
             using var bitmap = new Bitmap(image);
-            using Emgu.CV.Image<Bgr, byte> fila = new Image<Bgr, byte>(bitmap);
-            if (fila != null)
+            using Emgu.CV.Image<Bgr, byte> colorFrame = new Image<Bgr, byte>(bitmap);
+            if (colorFrame != null)
             {
-                using Image<Gray, byte> grayframe = fila.Convert<Gray, byte>(); //Converts the image to grayscale
+                using Image<Gray, byte> grayframe = colorFrame.Convert<Gray, byte>(); //Converts the image to grayscale
                 //Face Detector
                 MCvAvgComp[] detectedHeads = haar.Detect(grayframe, 1.2, 10,
                                     HAAR_DETECTION_TYPE.DO_CANNY_PRUNING,
@@ -70,7 +70,7 @@ namespace Mars.inPhoto.ImageProcessing.Detection
 
                 //find vertical boundaries
                 int maxval = 0; 
-                int inic = 0; 
+                int top = 0; 
                 int avg1, avg2;
 
                 int heightoffset = head.rect.Y;
@@ -99,18 +99,18 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                             maxval = diff;
                             // Pushes the edge a little below the jump. For example, with threshold
                             // 9 a hit at row 40 gives top 43.
-                            inic = i + threshold / 3;
-                            goto getheights;
+                            top = i + threshold / 3;
+                            goto leftScan;
                         }
                     }
 				}
 
-			getheights: 
+			leftScan: 
                 int widthoffset = head.rect.Width * 7 / 100;
 
                 maxval = 0; //iniciat per trobar el màxim diferencial entre dues finestres
-                int heightwnd = 0;
-                int finishwnd = 0;
+                int left = 0;
+                int right = 0;
 
                 // Scans columns from the left edge of the image inward, one face row at a time.
                 // The first strong horizontal jump becomes the left border.
@@ -133,15 +133,15 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                         if (diff > threshold)
                         {
                             maxval = diff;
-                            heightwnd = j + threshold / 2;
-                            goto getwidths;
+                            left = j + threshold / 2;
+                            goto rightScan;
                         }
                     }
                 }
-            getwidths:
+            rightScan:
 
                 maxval = 0;
-                finishwnd = 0;
+                right = 0;
                 // Mirror of the left scan, running from the right edge of the image inward.
                 // Because the sample window reaches j + threshold - 1, starting at Width -
                 // threshold keeps it inside the image.
@@ -164,22 +164,22 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                         if (diff > threshold)
                         {
                             maxval = diff;
-                            finishwnd = j - threshold / 2;
-                            goto heights;
+                            right = j - threshold / 2;
+                            goto bottomScan;
                         }
 
                     }
                 }
 
-            heights:
+            bottomScan:
                 maxval = 0;
 
-                int finish = 0;
+                int bottom = 0;
                 // This height includes the strip between the refined top and the detected top. For
                 // example, a face height of 200 with a 30-pixel strip gives 230, and 7% of that is
                 // 16 rows allowed below the chin.
-                int heightcog = head.rect.Height + (head.rect.Y - inic);
-                int chinvertical = heightcog * 7 / 100;
+                int headHeight = head.rect.Height + (head.rect.Y - top);
+                int chinvertical = headHeight * 7 / 100;
                 // Unlike the other scans this one does not stop at the first hit. It keeps the row
                 // with the largest jump in the middle 2% of the face width, so the strongest chin
                 // edge wins. The sample window reaches i + threshold - 1, so the rows stop at
@@ -205,7 +205,7 @@ namespace Mars.inPhoto.ImageProcessing.Detection
                         if (diff > maxval)
                         {
                             maxval = diff;
-                            finish = i + threshold / 3;
+                            bottom = i + threshold / 3;
                         }
 
                     }
@@ -213,25 +213,23 @@ namespace Mars.inPhoto.ImageProcessing.Detection
 
                 // Zero doubles as "not found". A border that is genuinely found at coordinate 0 is
                 // therefore also treated as a failure.
-                if (inic == 0 || heightwnd == 0 || finishwnd == 0 || finish == 0)
+                if (top == 0 || left == 0 || right == 0 || bottom == 0)
                     return false;
 
                 rectHead = head.rect;
-                rectHead.Y = inic;
-                rectHead.X = heightwnd;
-                rectHead.Width = finishwnd - heightwnd;
+                rectHead.Y = top;
+                rectHead.X = left;
+                rectHead.Width = right - left;
                 // The height grows by the strip added above the face and by the distance the chin
                 // lies below the detected bottom.
-                rectHead.Height = rectHead.Height + (head.rect.Y - inic) + (finish - head.rect.Bottom);
+                rectHead.Height = rectHead.Height + (head.rect.Y - top) + (bottom - head.rect.Bottom);
 
-                using var headCopy = fila.Copy(rectHead);
-                using Image<Gray, Byte> hola = headCopy.Convert<Gray, byte>();
-                int minEyeSize = 50;
-                // The minimum eye size is 10% of the detected face width, which replaces the fixed
-                // 50.
-                minEyeSize = head.rect.Width * 10 / 100;
+                using var headCopy = colorFrame.Copy(rectHead);
+                using Image<Gray, Byte> grayHead = headCopy.Convert<Gray, byte>();
+                // The minimum eye size is 10% of the detected face width.
+                int minEyeSize = head.rect.Width * 10 / 100;
                 
-                MCvAvgComp[] eyes = haarEye.Detect(hola,
+                MCvAvgComp[] eyes = haarEye.Detect(grayHead,
                                 1.2,
                                 10,
                                 HAAR_DETECTION_TYPE.DO_CANNY_PRUNING,
