@@ -76,8 +76,7 @@ namespace Mars.inPhoto.ImageProcessing
             {
                 targetDictionary[sourceItem.Id] = sourceItem;
             }
-            var result = targetDictionary.Values.ToArray();
-            return result;
+            return targetDictionary.Values.ToArray();
         }
 
     }

@@ -56,7 +56,6 @@ namespace Mars.inPhoto.ImageProcessing
             // closed, because FromFile keeps the file locked while the image is open. The temporary
             // file is deleted however the method ends.
             using var tempFile = new TempFile();
-            var tempFileName = tempFile.Path;
             using (var image = Image.FromFile(fileName))
             {
                 foreach (var tag in Tags)
@@ -86,14 +85,14 @@ namespace Mars.inPhoto.ImageProcessing
                 var preserveFormat = fileName == sourcefileName;
                 try
                 {
-                    SaveImage(image, tempFileName, preserveFormat);
+                    SaveImage(image, tempFile.Path, preserveFormat);
                 }
                 catch (Exception)
                 {
-                    FallbackSave(image, tempFileName, preserveFormat);
+                    FallbackSave(image, tempFile.Path, preserveFormat);
                 }
             }
-            File.Copy(tempFileName, fileName, true);
+            File.Copy(tempFile.Path, fileName, true);
         }
 
         private void SaveImage(Image image, string fileName, bool preserveFormat)

@@ -53,7 +53,7 @@ namespace Mars.inPhoto.ImageProcessing
     public static void Configure()
     {
       using (var testImageStream = new MemoryStream(Resources.TestImage))
-      using (var image = (Bitmap)Image.FromStream(testImageStream))
+      using (var image = Image.FromStream(testImageStream))
       using (var processor = new ImageProcessor(image))
       {
         processor.Mode = ImageProcessorMode.Configuration;

@@ -354,7 +354,7 @@ namespace Mars.inPhoto.ImageProcessing.Controls
             displayOffset.X = center.X - (int)(target.X * AutoZoomScale);
             displayOffset.Y = center.Y - (int)(target.Y * AutoZoomScale);
 
-            displayZoom *= 2;
+            displayZoom *= AutoZoomScale;
             inAutoZoom = true;
 
             // move cursor to the center of the control
@@ -363,7 +363,7 @@ namespace Mars.inPhoto.ImageProcessing.Controls
 
         private void RestoreZoom()
         {
-            displayZoom /= 2;
+            displayZoom /= AutoZoomScale;
             inAutoZoom = false;
 
             ResetOffset();
@@ -770,7 +770,7 @@ namespace Mars.inPhoto.ImageProcessing.Controls
                 // Stores Position as a fraction of the control's width (vertical line) or height
                 // (horizontal line). Every Position assignment refreshes it. If that dimension is
                 // zero, the float division gives infinity or NaN.
-                relativePosition = (float)Position / GetPointValue(new Point(control.Size));
+                relativePosition = Position / GetPointValue(new Point(control.Size));
             }
 
             public void ApplyRelativePosition()
@@ -778,8 +778,7 @@ namespace Mars.inPhoto.ImageProcessing.Controls
                 // Rescales Position to the current size from the stored fraction. For example, a
                 // ratio of 0.25 becomes 100 on a 400 px axis. The assignment then recomputes the
                 // same ratio.
-                var guidelinePosition = relativePosition * GetPointValue(new Point(control.Size));
-                Position = (float)guidelinePosition;
+                Position = relativePosition * GetPointValue(new Point(control.Size));
             }
         }
 

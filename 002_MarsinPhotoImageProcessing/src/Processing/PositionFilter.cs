@@ -50,11 +50,11 @@ namespace Mars.inPhoto.ImageProcessing.Processing
         internal void CalculateSourceFrameCenter()
         {
             var headCenter = Common.Tools.DrawingUtils.Center(parameters.HeadRectangle);
-            var hintRect = Common.Tools.DrawingUtils.Center(GetHintsRectanglePixels());
+            var hintCenter = Common.Tools.DrawingUtils.Center(GetHintsRectanglePixels());
             var resultImageSizeCenter = Common.Tools.DrawingUtils.Center(new Rectangle(Point.Empty, parameters.ResultSizePixels));
 
-            var headCenterDeviationFromFrameCenterX = (hintRect.X - resultImageSizeCenter.X) / parameters.ImageZoom;
-            var headCenterDeviationFromFrameCenterY = (hintRect.Y - resultImageSizeCenter.Y) / parameters.ImageZoom;
+            var headCenterDeviationFromFrameCenterX = (hintCenter.X - resultImageSizeCenter.X) / parameters.ImageZoom;
+            var headCenterDeviationFromFrameCenterY = (hintCenter.Y - resultImageSizeCenter.Y) / parameters.ImageZoom;
 
             int sourceFrameCenterX = (int)(headCenter.X - headCenterDeviationFromFrameCenterX);
             int sourceFrameCenterY = (int)(headCenter.Y - headCenterDeviationFromFrameCenterY);
@@ -71,8 +71,7 @@ namespace Mars.inPhoto.ImageProcessing.Processing
             var width = parameters.ResultSizePixels.Width * parameters.HintsRectanglePercents.Width / 100;
             var height = parameters.ResultSizePixels.Height * parameters.HintsRectanglePercents.Height / 100;
 
-            var hintRectPixels = new RectangleF(left, top, width, height);
-            return hintRectPixels;
+            return new RectangleF(left, top, width, height);
         }
 
         private void UpdateSourceFrame()

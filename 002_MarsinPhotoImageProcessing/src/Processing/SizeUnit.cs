@@ -233,7 +233,7 @@ namespace Mars.inPhoto.ImageProcessing.Processing
 			public override void ConvertSizeFromPixels(IImageProcessingParameters parameters)
 			{
 				// Drops the absolute size and keeps only the reduced width-to-height ratio.
-				parameters.ResultImageSize = ResizingUtils.SimplifyRatio(parameters.ResultImageSize.Width, (double)parameters.ResultImageSize.Height);
+				parameters.ResultImageSize = ResizingUtils.SimplifyRatio(parameters.ResultImageSize.Width, parameters.ResultImageSize.Height);
 			}
 
 			public override void ConvertSizeToPixels(IImageProcessingParameters parameters)
