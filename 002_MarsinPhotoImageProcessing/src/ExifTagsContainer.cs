@@ -60,9 +60,7 @@ namespace Mars.inPhoto.ImageProcessing
             {
                 foreach (var tag in Tags)
                 {
-                    if (OSVersionUtils.IsWinXp 
-                        && badPropertyIds.Contains(tag.Id)  
-                        && AppInfo.ProductName.Contains("Photo Processor"))
+                    if (IsBadProperty(tag))
                     {
                         Log.WarnFormat("Found 'bad' property #{0} - skipping from resulting image", tag.Id);
                         continue;
@@ -95,6 +93,13 @@ namespace Mars.inPhoto.ImageProcessing
             File.Copy(tempFile.Path, fileName, true);
         }
 
+        private static bool IsBadProperty(PropertyItem tag)
+        {
+            return OSVersionUtils.IsWinXp
+                && badPropertyIds.Contains(tag.Id)
+                && AppInfo.ProductName.Contains("Photo Processor");
+        }
+
         private void SaveImage(Image image, string fileName, bool preserveFormat)
         {
             if (preserveFormat)
@@ -124,7 +129,7 @@ namespace Mars.inPhoto.ImageProcessing
             foreach (var tag in Tags)
             {
                 // The 'bad' properties that RestoreTags skips stay out here too.
-                if (OSVersionUtils.IsWinXp && badPropertyIds.Contains(tag.Id) && AppInfo.ProductName.Contains("Photo Processor"))
+                if (IsBadProperty(tag))
                 {
                     continue;
                 }
